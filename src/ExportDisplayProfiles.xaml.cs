@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.IO;
+using System.Xml.Serialization;
+using System;
+using Microsoft.Win32;
+
+namespace VRItoMelbetraAAOBridge
+{
+	public partial class ExportDisplayProfiles : Window
+	{
+		private Settings.Definitions profile = Settings.Definitions.Instance;
+
+		public ExportDisplayProfiles()
+		{
+			InitializeComponent();
+
+			this.Loaded += new RoutedEventHandler(ExportDisplayProfiles_Loaded);
+		}
+
+		private void ExportDisplayProfiles_Loaded(object sender, RoutedEventArgs e)
+		{
+			List<CheckableItem> exportItems = new List<CheckableItem>();
+			foreach (DisplayProfile valRef in profile.GetAllProfiles())
+			{
+				CheckableItem val = new CheckableItem();
+				val.Value = valRef.description;
+				val.Tag = valRef;
+				exportItems.Add(val);
+			}
+			// Radio profiles sit in the same list; the Tag type tells them apart when exporting.
+			foreach (RadioProfile valRef in profile.GetAllRadios())
+			{
+				CheckableItem val = new CheckableItem();
+				val.Value = valRef.description;
+				val.Tag = valRef;
+				exportItems.Add(val);
+			}
+			tvItems.ItemsSource = exportItems;
+		}
+
+		private void BClose_Click(object sender, RoutedEventArgs e)
+		{
+			this.Close();
+		}
+
+		private void BExport_Click(object sender, RoutedEventArgs e)
+		{
+			DisplayProfileDatabase output = new DisplayProfileDatabase();
+			output.displayProfiles = new List<DisplayProfile>();
+			output.radioProfiles = new List<RadioProfile>();
+
+			foreach (CheckableItem item in tvItems.ItemsSource)
+			{
+				if (item.IsChecked == true)
+				{
+					if (item.Tag != null)
+					{
+						if (item.Tag is DisplayProfile)
+						{
+							output.displayProfiles.Add((DisplayProfile)item.Tag);
+						}
+						else if (item.Tag is RadioProfile)
+						{
+							output.radioProfiles.Add((RadioProfile)item.Tag);
+						}
+					}
+				}
+			}
+			// The save dialog opens only when at least one display profile is checked. If only
+			// radio profiles are checked, nothing is written.
+			if (output.displayProfiles.Count > 0)
+			{
+				SaveFileDialog val = new SaveFileDialog();
+				val.FileName = "AAO_VRI_Bridge_DisplayProfiles.xml";
+				val.DefaultExt = ".xml";
+				val.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+				val.Filter = "AAO XML File (.xml)|*.xml";
+				bool? valBool = val.ShowDialog();
+				if (valBool.GetValueOrDefault() == true && valBool.HasValue == true)
+				{
+					XmlSerializer serializer = new XmlSerializer(typeof(DisplayProfileDatabase));
+					using (StreamWriter writer = new StreamWriter(val.FileName))
+					{
+						// The whole database object is written; unchecked lists stay empty, not
+						// null.
+						serializer.Serialize(writer, output);
+					}
+					TimedMessageBox msg = new TimedMessageBox("Export finished", 3);
+					msg.Owner = this;
+					// The window closes when the message closes, so one finished export ends the
+					// dialog.
+					msg.Closed += Tmb_Closed;
+					msg.ShowDialog();
+				}
+			}
+		}
+
+		private void Tmb_Closed(object sender, EventArgs e)
+		{
+			this.Close();
+		}
+	}
+}

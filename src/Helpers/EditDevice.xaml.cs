@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+namespace VRItoMelbetraAAOBridge.Helpers {
+    public partial class EditDevice : Window {
+        public delegate void CommandSend(string _args);
+        public event CommandSend OnSendCommand;
+
+        private Device toEdit;
+
+        public EditDevice(List<string> comPorts, Device toEdit) {
+            InitializeComponent();
+            this.Loaded += EditDevice_Loaded;
+            this.Closing += EditDevice_Closing;
+
+            cbComPorts.Items.Clear();
+            foreach (string port in comPorts) {
+                cbComPorts.Items.Add(port);
+            }
+            this.toEdit = toEdit;
+        }
+
+        /// <summary>
+        /// The device's own port is added here even if it is not in the scanned list, so the
+        /// current selection can always be shown.
+        /// </summary>
+        private void EditDevice_Loaded(object sender, RoutedEventArgs e) {
+            cbComPorts.Items.Add(toEdit.ComPort);
+            cbComPorts.SelectedItem = toEdit.ComPort;
+            // The index follows the combo order VRI, COM and assumes DEVICE_TYPE's numeric values
+            // match it.
+            cbDeviceType.SelectedIndex = (int)toEdit.devtype;
+            cbAutoConnect.IsChecked = toEdit.AutoConnect;
+            tbChannel.Text = toEdit.Channel.ToString() ?? "";
+            tbLabel.Text = toEdit.DeviceName;
+        }
+
+        private void EditDevice_Closing(object sender, CancelEventArgs e) {
+        }
+
+        private void BClearLabel_Click(object sender, RoutedEventArgs e) {
+            tbLabel.Text = "";
+        }
+
+        private void bCancelKeyMod_Click(object sender, RoutedEventArgs e) {
+            Close();
+        }
+
+        private void bKeyAdd_Click(object sender, RoutedEventArgs e) {
+            // Requires a port and a non-empty label. Otherwise the window stays open and toEdit is
+            // left unchanged.
+            if (cbComPorts.SelectedItem != null && tbLabel.Text != null && tbLabel.Text.Length > 0) {
+                toEdit.ComPort = cbComPorts.SelectedItem.ToString();
+                toEdit.devtype = cbDeviceType.SelectedIndex == 1 ? DEVICE_TYPE.COM : DEVICE_TYPE.VRI;
+                toEdit.Channel = int.Parse(tbChannel.Text);
+                toEdit.DeviceName = tbLabel.Text;
+                toEdit.AutoConnect = cbAutoConnect.IsChecked.Value;
+                Close();
+            }
+        }
+
+        /// <summary>
+        /// Scrolling up increments the channel and scrolling down decrements it, never below 1. The
+        /// box must already hold an integer.
+        /// </summary>
+        private void tbChannel_MouseWheel(object sender, MouseWheelEventArgs e) {
+            int tmp = int.Parse(tbChannel.Text);
+            if (e.Delta > 0) {
+                tmp++;
+            } else {
+                if (tmp > 1) tmp--;
+            }
+            tbChannel.Text = tmp.ToString() ?? "";
+        }
+
+        private void bSendCmd_Click(object sender, RoutedEventArgs e) {
+            if (OnSendCommand != null) {
+                OnSendCommand(tbCmdTest.Text);
+            }
+        }
+    }
+    /// <summary>
+    /// A command string together with the delay, in milliseconds, that goes with it.
+    /// </summary>
+    public class ComCmd {
+        public int waitForMs;
+        public string cmd;
+
+        public ComCmd(string cmd, int waitForMs) {
+            this.waitForMs = waitForMs;
+            this.cmd = cmd;
+        }
+    }
+}
