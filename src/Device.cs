@@ -93,7 +93,7 @@ namespace VRItoMelbetraAAOBridge
             RadioPanelDefinition r;
             // Both panel types get the same sequence of pages: COM1, COM2, NAV1, NAV2, ADF, ADF2,
             // DME1, DME2, TRN, TRN2. Code that steps through pages by index relies on this order.
-            if (devtype == DEVICE_TYPE.RADIO_PANEL_I)
+            if (devtype == DEVICE_TYPE.MCP_COMBO_II_BOEING)
             {
                 // A new list replaces any pages loaded from a profile, so edits made to the old
                 // pages are dropped.
@@ -179,7 +179,7 @@ namespace VRItoMelbetraAAOBridge
                 // 0350.
                 r = new RadioPanelDefinition(
                 RADIOPANEL_MODE.ADF,
-                "ADF1:  %(A:ADF STANDBY FREQUENCY:, Hz) 1400000 !=%{if}%(A:ADF ACTIVE FREQUENCY:1, seconds) 1000 /%!04d!{end}",
+                "ADF1:  %(A:ADF STANDBY FREQUENCY:1, Hz) 1400000 !=%{if}%(A:ADF ACTIVE FREQUENCY:1, seconds) 1000 /%!04d!{end}",
                 "%(A:ADF STANDBY FREQUENCY:1, Hz) 1400000 !=%{if}stby:  %(A:ADF STANDBY FREQUENCY:1, seconds) 1000 /%!04d!{else}      %(A:ADF ACTIVE FREQUENCY:1,seconds) 1000 /%!04d!{end}",
                  "(>K:ADF1_RADIO_SWAP)"
                 );
@@ -244,7 +244,7 @@ namespace VRItoMelbetraAAOBridge
                 "CRS2 %(A:NAV OBS:2, degrees)%!03d!  %(A:NAV2 DME, nmiles) (A:NAV2 DMESPEED, knots) / 60 * 99 min%!03d!min",
                 "%(A:NAV2 DME, nmiles)%!03.1f!nm   %(A:NAV2 DMESPEED, knots) 0 > if{ (A:NAV2 DMESPEED, knots) } els{ 0 }%!03d!kts"
                 );
-                r.AuxEvent = "(>K:RADIO_DME1_IDENT_TOGGLE)";
+                r.AuxEvent = "(>K:RADIO_DME2_IDENT_TOGGLE)";
                 r.SetEvents(
                     "(>K:VOR2_OBI_INC)",
                      "(>K:VOR2_OBI_INC)",
@@ -432,7 +432,7 @@ namespace VRItoMelbetraAAOBridge
                 "CRS2 %(A:NAV OBS:2, degrees)%!03d!  %(A:NAV2 DME, nmiles) (A:NAV2 DMESPEED, knots) / 60 * 99 min%!03d!min",
                 "%(A:NAV2 DME, nmiles)%!03.1f!nm   %(A:NAV2 DMESPEED, knots) 0 > if{ (A:NAV2 DMESPEED, knots) } els{ 0 }%!03d!kts"
                 );
-                r.AuxEvent = "(>K:RADIO_DME1_IDENT_TOGGLE)";
+                r.AuxEvent = "(>K:RADIO_DME2_IDENT_TOGGLE)";
                 r.SetEvents(
                     "(>K:VOR2_OBI_INC)",
                      "(>K:VOR2_OBI_INC)",
@@ -488,7 +488,7 @@ namespace VRItoMelbetraAAOBridge
         /// </summary>
         public void InitializeButtons()
         {
-            if (devtype == DEVICE_TYPE.RADIO_PANEL_I)
+            if (devtype == DEVICE_TYPE.MCP_COMBO_II_BOEING)
             {
                 this.buttons = new List<DeviceControl>();
                 // Each knob has five entries: "*" press, "+" and "-" single steps, and "++" and

@@ -254,7 +254,7 @@ namespace VRItoMelbetraAAOBridge
 
 					// After skipping the closing '%', a '%' not followed by '!' or '{' is taken to
 					// end the variable part too, so the name spans one more '%'.
-					if (sString.Length > endPos && sString[endPos+1] != '!' && sString[endPos + 1] != '{')
+					if (sString.Length > endPos + 1 && sString[endPos+1] != '!' && sString[endPos + 1] != '{')
 					{
 						endPos = sString.IndexOf("%", endPos + 1);
 					}

@@ -67,9 +67,8 @@ namespace VRItoMelbetraAAOBridge
 					}
 				}
 			}
-			// The save dialog opens only when at least one display profile is checked. If only
-			// radio profiles are checked, nothing is written.
-			if (output.displayProfiles.Count > 0)
+			// The save dialog opens when at least one profile of either kind is checked.
+			if (output.displayProfiles.Count > 0 || output.radioProfiles.Count > 0)
 			{
 				SaveFileDialog val = new SaveFileDialog();
 				val.FileName = "AAO_VRI_Bridge_DisplayProfiles.xml";

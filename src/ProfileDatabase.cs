@@ -32,6 +32,64 @@ namespace VRItoMelbetraAAOBridge
     }
 
 
+    /// <summary>
+    /// A main display: the top and bottom rows, each written as a Left and a Right part, and the
+    /// further profiles shown as its pages. Profiles match by guid alone.
+    /// </summary>
+    public class DisplayProfile : IEquatable<DisplayProfile>
+    {
+        public Guid guid;
+        public string description;
+        public string MainDisplayTopLeft;
+        public string MainDisplayTopRight;
+        public string MainDisplayBottomLeft;
+        public string MainDisplayBottomRight;
+        public List<Guid> Pages;
+
+        public bool Equals(DisplayProfile other)
+        {
+            return other != null && this.guid.Equals(other.guid);
+        }
+
+        public override string ToString()
+        {
+            return description;
+        }
+    }
+
+    /// <summary>
+    /// A set of radio pages that replaces a device's own RadioDisplay. Profiles match by guid
+    /// alone.
+    /// </summary>
+    public class RadioProfile : IEquatable<RadioProfile>
+    {
+        public Guid guid;
+        public string description;
+        public List<RadioPanelDefinition> RadioDisplay;
+
+        public bool Equals(RadioProfile other)
+        {
+            return other != null && this.guid.Equals(other.guid);
+        }
+
+        public override string ToString()
+        {
+            return description;
+        }
+    }
+
+    public class DisplayAircraftMapping
+    {
+        public string AircraftTitle;
+        public Guid profileGuid;
+    }
+
+    public class RadioAircraftMapping
+    {
+        public string AircraftTitle;
+        public Guid profileGuid;
+    }
+
     public class DisplayProfileDatabase
     {
         public List<DisplayProfile> displayProfiles { get; set; }

@@ -54,7 +54,7 @@ namespace VRItoMelbetraAAOBridge.Helpers {
             // left unchanged.
             if (cbComPorts.SelectedItem != null && tbLabel.Text != null && tbLabel.Text.Length > 0) {
                 toEdit.ComPort = cbComPorts.SelectedItem.ToString();
-                toEdit.devtype = cbDeviceType.SelectedIndex == 1 ? DEVICE_TYPE.COM : DEVICE_TYPE.VRI;
+                toEdit.devtype = cbDeviceType.SelectedIndex == 1 ? DEVICE_TYPE.MCP_COMBO_I : DEVICE_TYPE.MCP_COMBO_II_BOEING;
                 toEdit.Channel = int.Parse(tbChannel.Text);
                 toEdit.DeviceName = tbLabel.Text;
                 toEdit.AutoConnect = cbAutoConnect.IsChecked.Value;

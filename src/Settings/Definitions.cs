@@ -466,7 +466,7 @@ namespace VRItoMelbetraAAOBridge.Settings {
         /// <summary>
         /// Keeps up to three backups: _1 is the newest and _3 the oldest. Existing _1.._n files are
         /// shifted up, the current file becomes _1, and then a new file is written. If writing
-        /// fails, parameters is set to null.
+        /// fails, the error is logged and parameters are kept.
         /// </summary>
         public void WriteXML()
         {
@@ -506,7 +506,6 @@ namespace VRItoMelbetraAAOBridge.Settings {
             catch (Exception e)
             {
                 logIt("Error writing config file: " + e.Message);
-                parameters = null;
             }
         }
         /// <summary>

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace VRItoMelbetraAAOBridge
+{
+    public partial class App : Application
+    {
+    }
+}

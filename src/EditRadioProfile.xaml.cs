@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace VRItoMelbetraAAOBridge
+{
+    public class EditRadioProfile : Window
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace VRItoMelbetraAAOBridge
+{
+    public class VriDeviceControl
+    {
+    }
+}
