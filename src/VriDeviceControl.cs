@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO.Ports;
 using System.Linq;
 using System.Threading;
@@ -23,11 +22,10 @@ namespace VRItoMelbetraAAOBridge
         private SerialPort port;
         private Timer displayTimer;
         private DisplayStringEvaluator evaluator = new DisplayStringEvaluator();
-        // Guards the screen state and the evaluator, which the serial and timer threads share.
+        // Guards the screen state and the evaluator, which the reading and timer threads share.
         private readonly object sync = new object();
-        private string received = "";
         private string lastCommand;
-        private Stopwatch sinceLastCommand = Stopwatch.StartNew();
+        private long lastCommandAt;
         // 0 is the display profile itself, 1 to n its Pages.
         private int page;
         private int cursor;
@@ -52,9 +50,11 @@ namespace VRItoMelbetraAAOBridge
         {
             if (IsConnected)
                 return;
-            port = new SerialPort(device.ComPort, 115200, Parity.None, 8, StopBits.One);
-            port.DataReceived += Port_DataReceived;
-            port.Open();
+            SerialPort open = new SerialPort(device.ComPort, 115200, Parity.None, 8, StopBits.One);
+            open.ReadTimeout = 500;
+            open.Open();
+            port = open;
+            new Thread(() => ReadPanel(open)) { IsBackground = true }.Start();
             writtenRows = new string[2];
             SendCommand("CMDCON00");
             displayTimer = new Timer(UpdateDisplay, null, 0, 500);
@@ -78,30 +78,51 @@ namespace VRItoMelbetraAAOBridge
         }
 
         /// <summary>
-        /// The panel sends 8-character commands with no separator between them.
+        /// Reads the panel until it is disconnected. The panel sends 8-character commands with no
+        /// separator between them.
         /// </summary>
-        private void Port_DataReceived(object sender, SerialDataReceivedEventArgs e)
+        private void ReadPanel(SerialPort open)
         {
-            try
+            char[] buffer = new char[64];
+            string received = "";
+            long receivedAt = 0;
+            while (port == open)
             {
-                received += ((SerialPort)sender).ReadExisting();
+                try
+                {
+                    received += new string(buffer, 0, open.Read(buffer, 0, buffer.Length));
+                    receivedAt = Environment.TickCount64;
+                }
+                catch (TimeoutException)
+                {
+                    continue;
+                }
+                catch (Exception ex)
+                {
+                    if (port == open)
+                        profile.logIt("Panel " + device.DeviceName + ": " + ex.Message);
+                    return;
+                }
                 while (received.Length >= 8)
                 {
                     string cmd = received.Substring(0, 8);
                     received = received.Substring(8);
                     lock (sync)
                     {
-                        HandleCommand(cmd);
+                        try
+                        {
+                            HandleCommand(cmd, receivedAt);
+                        }
+                        catch (Exception ex)
+                        {
+                            profile.logIt("Panel " + device.DeviceName + " " + cmd + ": " + ex.Message);
+                        }
                     }
                 }
             }
-            catch (Exception ex)
-            {
-                profile.logIt("Panel " + device.DeviceName + ": " + ex.Message);
-            }
         }
 
-        private void HandleCommand(string cmd)
+        private void HandleCommand(string cmd, long receivedAt)
         {
             // Commands starting with CMD are the panel's answers.
             if (cmd.StartsWith("CMD"))
@@ -109,12 +130,12 @@ namespace VRItoMelbetraAAOBridge
 
             // A knob step that repeats within FastTurnTimeout counts as a fast turn.
             string control = cmd;
-            if ((cmd.EndsWith(" +") || cmd.EndsWith(" -")) && cmd == lastCommand && sinceLastCommand.ElapsedMilliseconds < profile.FastTurnTimeout)
+            if ((cmd.EndsWith(" +") || cmd.EndsWith(" -")) && cmd == lastCommand && receivedAt - lastCommandAt < profile.FastTurnTimeout)
             {
                 control = cmd.Substring(0, 6) + (cmd.EndsWith("+") ? "++" : "--");
             }
             lastCommand = cmd;
-            sinceLastCommand.Restart();
+            lastCommandAt = receivedAt;
 
             if (control.StartsWith("RADLAMP"))
             {
