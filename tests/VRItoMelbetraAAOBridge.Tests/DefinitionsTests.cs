@@ -123,7 +123,7 @@ namespace VRItoMelbetraAAOBridge.Tests
         }
 
         [Fact]
-        public void TheWrittenFileReadsBackWithDevicesProfilesAndRadioPages()
+        public void TheWrittenFileReadsBackWithDevicesProfilesAndRadioProfiles()
         {
             Device device = new Device { devtype = DEVICE_TYPE.MCP_COMBO_II_BOEING, DeviceName = "MCP", ComPort = "COM3", Channel = 2 };
             device.InitializeRadios();
@@ -133,6 +133,14 @@ namespace VRItoMelbetraAAOBridge.Tests
             p.Pages = new List<Guid> { defs.defDp.guid };
             defs.AddProfile(p);
             defs.AddDisplayMapping("Cub", p.guid);
+            // A radio profile as "Save new" makes it, its cursor events changed in place as
+            // EditCursorEvents changes them.
+            Device template = new Device { devtype = DEVICE_TYPE.MCP_COMBO_II_BOEING };
+            template.InitializeRadios();
+            RadioProfile radio = new RadioProfile { guid = Guid.NewGuid(), description = "radio", RadioDisplay = template.RadioDisplay };
+            radio.RadioDisplay[0].CursorPosPlusEvents.Clear();
+            radio.RadioDisplay[0].CursorPosPlusEvents.Add("(>K:COM_RADIO_WHOLE_INC)");
+            defs.AddRadio(radio);
 
             defs.WriteXML();
             Parameters read = ReadBack(defs.configFile);
@@ -145,6 +153,12 @@ namespace VRItoMelbetraAAOBridge.Tests
             Assert.Equal(device.RadioDisplay[9].Line2, readDevice.RadioDisplay[9].Line2);
             Assert.Equal(new[] { defs.defDp.guid }, read.displayProfiles[1].Pages);
             Assert.Equal(p.guid, read.profileMappings[0].profileGuid);
+            RadioProfile readRadio = Assert.Single(read.radioProfiles);
+            Assert.Equal(radio.guid, readRadio.guid);
+            Assert.Equal(10, readRadio.RadioDisplay.Count);
+            Assert.Equal(new[] { "(>K:COM_RADIO_WHOLE_INC)" }, readRadio.RadioDisplay[0].CursorPosPlusEvents);
+            Assert.Equal(radio.RadioDisplay[6].CursorPosMinusEvents, readRadio.RadioDisplay[6].CursorPosMinusEvents);
+            Assert.Equal("(>K:COM_STBY_RADIO_SWAP)", readRadio.RadioDisplay[0].SwapEvent);
         }
     }
 }
