@@ -147,12 +147,12 @@ namespace VRItoMelbetraAAOBridge
             {
                 if (control == "EFIMIN +" || control == "EFIMIN++")
                 {
-                    SendEvent(radio.CursorPosPlusEvents, cursor);
+                    SendEvent(EventAt(radio.CursorPosPlusEvents, cursor));
                     return;
                 }
                 if (control == "EFIMIN -" || control == "EFIMIN--")
                 {
-                    SendEvent(radio.CursorPosMinusEvents, cursor);
+                    SendEvent(EventAt(radio.CursorPosMinusEvents, cursor));
                     return;
                 }
                 if (control == "EFIMIN *")
@@ -163,12 +163,12 @@ namespace VRItoMelbetraAAOBridge
                 }
                 if (control == "EFIBAR *")
                 {
-                    SendEvent(new List<string> { radio.SwapEvent }, 0);
+                    SendEvent(radio.SwapEvent);
                     return;
                 }
                 if (control == "EFINDM *")
                 {
-                    SendEvent(new List<string> { radio.AuxEvent }, 0);
+                    SendEvent(radio.AuxEvent);
                     return;
                 }
             }
@@ -178,12 +178,20 @@ namespace VRItoMelbetraAAOBridge
             DisplayStringEvaluator.SendRequest(press);
         }
 
-        private void SendEvent(List<string> events, int index)
+        /// <summary>
+        /// The event of a cursor position, or null where the page has none for it.
+        /// </summary>
+        private static string EventAt(List<string> events, int index)
         {
-            if (events == null || index >= events.Count || string.IsNullOrEmpty(events[index]))
+            return events != null && index < events.Count ? events[index] : null;
+        }
+
+        private void SendEvent(string evt)
+        {
+            if (string.IsNullOrEmpty(evt))
                 return;
             CommObject trigger = new CommObject();
-            trigger.triggers = new List<Trigger> { new Trigger { evt = events[index], value = 0 } };
+            trigger.triggers = new List<Trigger> { new Trigger { evt = evt, value = 0 } };
             DisplayStringEvaluator.SendRequest(trigger);
         }
 
