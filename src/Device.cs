@@ -76,6 +76,7 @@ namespace VRItoMelbetraAAOBridge
             AutoConnect = other.AutoConnect;
             Channel = other.Channel;
             lastDisplayProfile = other.lastDisplayProfile;
+            lastRadioProfile = other.lastRadioProfile;
 
             // This must come after devtype is copied, because the pages chosen depend on the new
             // type.

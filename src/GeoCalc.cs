@@ -104,9 +104,7 @@ namespace VRItoMelbetraAAOBridge
             }
             if ((altitudeFeet > 45000) && (altitudeFeet <= 50000))
             {
-                // This band measures from 40000 rather than 45000, so at 45001 ft the factor is
-                // about 2.27 while at 45000 ft it is 2.15.
-                factor = 2.05 + 0.044 * ((altitudeFeet - 40000) / 1000);
+                factor = 2.15 + 0.044 * ((altitudeFeet - 45000) / 1000);
             }
 
             return groundSpeed / factor;
@@ -157,9 +155,7 @@ namespace VRItoMelbetraAAOBridge
             }
             if ((altitudeFeet > 45000) && (altitudeFeet <= 50000))
             {
-                // Offset is again from 40000, so just above 45000 ft the factor jumps from 2.35 to
-                // about 2.81.
-                factor = 2.35 + 0.092 * ((altitudeFeet - 40000) / 1000);
+                factor = 2.35 + 0.092 * ((altitudeFeet - 45000) / 1000);
             }
 
             return groundSpeed / factor;
@@ -175,7 +171,7 @@ namespace VRItoMelbetraAAOBridge
         {
             // Builds the factor band by band: each 5000 ft band adds factorRange spread linearly
             // across it, and factorRange grows per band, so the factor is continuous at band edges
-            // up to 45000 ft.
+            // up to 50000 ft.
             double factor = 1;
             const double factorInitial = 0.10;
             double factorRange = factorInitial;
@@ -251,7 +247,7 @@ namespace VRItoMelbetraAAOBridge
             // plus the last band increment is used.
             if ((altitudeFeet > 45000) && (altitudeFeet <= 50000))
             {
-                factor += (factorRange / 5 * ((altitudeFeet - 40000) / 1000));
+                factor += (factorRange / 5 * ((altitudeFeet - 45000) / 1000));
             }
 
             return groundSpeed / factor;
@@ -277,8 +273,8 @@ namespace VRItoMelbetraAAOBridge
 
         public static double distanceFeet(double lat1, double lon1, double lat2, double lon2)
         {
-            // Identical points short-circuit because rounding can push the Acos argument slightly
-            // above 1 and yield NaN; nearly identical points can still do so.
+            // Rounding can push the Acos argument slightly above 1 for (nearly) identical points, so
+            // it is held at 1 there.
             if (lat1 == lat2 && lon1 == lon2)
             {
                 return 0;
@@ -286,7 +282,7 @@ namespace VRItoMelbetraAAOBridge
             else
             {
                 double theta = lon1 - lon2;
-                double dist = Math.Acos(Math.Sin(DegreesToRadians(lat1)) * Math.Sin(DegreesToRadians(lat2)) + Math.Cos(DegreesToRadians(lat1)) * Math.Cos(DegreesToRadians(lat2)) * Math.Cos(DegreesToRadians(theta)));
+                double dist = Math.Acos(Math.Min(1, Math.Sin(DegreesToRadians(lat1)) * Math.Sin(DegreesToRadians(lat2)) + Math.Cos(DegreesToRadians(lat1)) * Math.Cos(DegreesToRadians(lat2)) * Math.Cos(DegreesToRadians(theta))));
                 // Arc in degrees times 60 gives nautical miles, times 1.1515 gives statute miles,
                 // times 5280 gives feet; one degree is about 364,800 ft.
                 dist = RadiansToDegrees(dist);

@@ -417,11 +417,11 @@ namespace VRItoMelbetraAAOBridge
 
 
         /// <summary>
-        /// Wraps radians into [0, 2π). It loops once per turn, so large inputs take many passes.
+        /// Wraps radians into [0, 2π). An infinite input gives NaN.
         /// </summary>
         private void RnorStack()
         {
-            double a = dblStack.Pop();
+            double a = dblStack.Pop() % twoPi;
             while (a < 0)
                 a += twoPi;
 
@@ -451,11 +451,12 @@ namespace VRItoMelbetraAAOBridge
         }
 
         /// <summary>
-        /// "-30 dnor" gives 330 and "720 dnor" gives 0. NaN passes through unchanged.
+        /// "-30 dnor" gives 330 and "720 dnor" gives 0. NaN passes through unchanged, and an
+        /// infinite input gives NaN.
         /// </summary>
         private void DNorStack()
         {
-            double a = dblStack.Pop();
+            double a = dblStack.Pop() % 360;
             while (a < 0)
                 a += 360;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Documents;
@@ -41,12 +42,14 @@ namespace VRItoMelbetraAAOBridge
         }
 
         /// <summary>
-        /// Row i of lbPages is meant to show Pages[i], because Up and Down swap both lists at the
-        /// same index. A guid with no matching entry in cbProfiles gets no row.
+        /// Row i of lbPages shows Pages[i], because Up, Down and Del work on both lists at the same
+        /// index. A guid with no matching entry in cbProfiles is dropped from Pages, as ReadXML
+        /// does.
         /// </summary>
         private void PopulateListbox()
         {
             this.lbPages.Items.Clear();
+            currentProfile.Pages.RemoveAll(g => !this.cbProfiles.Items.Cast<DisplayProfile>().Any(p => p.guid.Equals(g)));
             foreach (Guid g in currentProfile.Pages)
             {
                 foreach (DisplayProfile p in this.cbProfiles.Items)
@@ -101,11 +104,10 @@ namespace VRItoMelbetraAAOBridge
         {
             if (this.lbPages.SelectedItem != null)
             {
-                DisplayPage itemToRemove = (DisplayPage)this.lbPages.SelectedItem;
-                // bAdd lets the same guid appear more than once, and List.Remove drops only its
-                // first occurrence.
-                currentProfile.Pages.Remove(itemToRemove.guid);
-                this.lbPages.Items.Remove(itemToRemove);
+                // bAdd lets the same guid appear more than once, so the row goes by its index.
+                int index = this.lbPages.SelectedIndex;
+                currentProfile.Pages.RemoveAt(index);
+                this.lbPages.Items.RemoveAt(index);
             }
         }
 

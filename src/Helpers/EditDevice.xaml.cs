@@ -24,11 +24,11 @@ namespace VRItoMelbetraAAOBridge.Helpers {
         }
 
         /// <summary>
-        /// The device's own port is added here even if it is not in the scanned list, so the
-        /// current selection can always be shown.
+        /// The device's own port is added here when it is not in the scanned list, so the current
+        /// selection can always be shown.
         /// </summary>
         private void EditDevice_Loaded(object sender, RoutedEventArgs e) {
-            cbComPorts.Items.Add(toEdit.ComPort);
+            if (!cbComPorts.Items.Contains(toEdit.ComPort)) cbComPorts.Items.Add(toEdit.ComPort);
             cbComPorts.SelectedItem = toEdit.ComPort;
             // The index follows the combo order VRI, COM and assumes DEVICE_TYPE's numeric values
             // match it.
@@ -50,12 +50,12 @@ namespace VRItoMelbetraAAOBridge.Helpers {
         }
 
         private void bKeyAdd_Click(object sender, RoutedEventArgs e) {
-            // Requires a port and a non-empty label. Otherwise the window stays open and toEdit is
-            // left unchanged.
-            if (cbComPorts.SelectedItem != null && tbLabel.Text != null && tbLabel.Text.Length > 0) {
+            // Requires a port, a non-empty label and a whole-number channel. Otherwise the window
+            // stays open and toEdit is left unchanged.
+            if (cbComPorts.SelectedItem != null && tbLabel.Text != null && tbLabel.Text.Length > 0 && int.TryParse(tbChannel.Text, out int channel)) {
                 toEdit.ComPort = cbComPorts.SelectedItem.ToString();
                 toEdit.devtype = cbDeviceType.SelectedIndex == 1 ? DEVICE_TYPE.MCP_COMBO_I : DEVICE_TYPE.MCP_COMBO_II_BOEING;
-                toEdit.Channel = int.Parse(tbChannel.Text);
+                toEdit.Channel = channel;
                 toEdit.DeviceName = tbLabel.Text;
                 toEdit.AutoConnect = cbAutoConnect.IsChecked.Value;
                 Close();
@@ -63,11 +63,11 @@ namespace VRItoMelbetraAAOBridge.Helpers {
         }
 
         /// <summary>
-        /// Scrolling up increments the channel and scrolling down decrements it, never below 1. The
-        /// box must already hold an integer.
+        /// Scrolling up increments the channel and scrolling down decrements it, never below 1. A
+        /// box that holds no integer is left as it is.
         /// </summary>
         private void tbChannel_MouseWheel(object sender, MouseWheelEventArgs e) {
-            int tmp = int.Parse(tbChannel.Text);
+            if (!int.TryParse(tbChannel.Text, out int tmp)) return;
             if (e.Delta > 0) {
                 tmp++;
             } else {

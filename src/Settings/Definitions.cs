@@ -360,9 +360,10 @@ namespace VRItoMelbetraAAOBridge.Settings {
         #region read/write xml
 
         /// <summary>
-        /// A load error asks the user whether to continue. Cancel shuts the application down; OK
-        /// discards the stored data and starts from fresh Parameters. Afterwards every list is
-        /// non-null, and displayProfiles holds at least defDp.
+        /// With no config file yet, it starts from fresh Parameters. A load error asks the user
+        /// whether to continue. Cancel shuts the application down; OK discards the stored data and
+        /// starts from fresh Parameters. Afterwards every list is non-null, and displayProfiles
+        /// holds at least defDp.
         /// </summary>
         public void ReadXML()
         {
@@ -376,6 +377,11 @@ namespace VRItoMelbetraAAOBridge.Settings {
                     // treats it as a load error.
                     logIt("Config file read OK: " + parameters.vriDevices.Count.ToString() + " Devices");
                 }
+            }
+            catch (FileNotFoundException)
+            {
+                logIt("No config file yet: " + configFile);
+                this.parameters = null;
             }
             catch (Exception e)
             {
@@ -436,29 +442,29 @@ namespace VRItoMelbetraAAOBridge.Settings {
                     // and is re-initialized.
                     dev.InitializeRadios();
                 }
+            }
 
-                // for multi displays
-                foreach (var profile in parameters.displayProfiles) {
-                    if (profile.Pages != null) {
-                        // check if subprofiles still exists and remove
-                        List<Guid> toDelPages = new List<Guid>();
-                        foreach (var subProfileGuid in profile.Pages) {
-                            #region check subprofile multi display
-                            found = false;
-                            foreach (var prf in parameters.displayProfiles) {
-                                if (prf.guid.Equals(subProfileGuid)) {
-                                    found = true;
-                                    break;
-                                }
+            // for multi displays
+            foreach (var profile in parameters.displayProfiles) {
+                if (profile.Pages != null) {
+                    // check if subprofiles still exists and remove
+                    List<Guid> toDelPages = new List<Guid>();
+                    foreach (var subProfileGuid in profile.Pages) {
+                        #region check subprofile multi display
+                        bool found = false;
+                        foreach (var prf in parameters.displayProfiles) {
+                            if (prf.guid.Equals(subProfileGuid)) {
+                                found = true;
+                                break;
                             }
-                            if (!found) {
-                                toDelPages.Add(subProfileGuid);
-                            }
-                            #endregion
                         }
-                        foreach (var delP in toDelPages) {
-                            profile.Pages.Remove(delP);
+                        if (!found) {
+                            toDelPages.Add(subProfileGuid);
                         }
+                        #endregion
+                    }
+                    foreach (var delP in toDelPages) {
+                        profile.Pages.Remove(delP);
                     }
                 }
             }

@@ -29,12 +29,13 @@ namespace VRItoMelbetraAAOBridge.Settings
         }
 
         private void bSave_Click(object sender, RoutedEventArgs e) {
-            // int.Parse throws on an empty field or an out-of-range number. The preview handlers
-            // block only non-digit typing, not paste or deletion.
-            Definitions.Instance.WebApiID = int.Parse(tbDevId.Text);
+            // The preview handlers block only non-digit typing, not paste or deletion, so an empty
+            // field or an out-of-range number keeps the window open and saves nothing.
+            if (!int.TryParse(tbDevId.Text, out int id) || !int.TryParse(tbWebPort.Text, out int port) || !int.TryParse(tbFastTurn.Text, out int fastTurn)) return;
+            Definitions.Instance.WebApiID = id;
             Definitions.Instance.WebApiIP = tbWebAddress.Text;
-            Definitions.Instance.WebApiPort = int.Parse(tbWebPort.Text);
-            Definitions.Instance.FastTurnTimeout = int.Parse(tbFastTurn.Text);
+            Definitions.Instance.WebApiPort = port;
+            Definitions.Instance.FastTurnTimeout = fastTurn;
             Close();
         }
 
