@@ -6,7 +6,7 @@ using VRItoMelbetraAAOBridge.Settings;
 namespace VRItoMelbetraAAOBridge
 {
     /// <summary>
-    /// Interaction logic for editcursorevents.xaml
+    /// Interaction logic for EditCursorEvents.xaml
     /// </summary>
     public partial class EditCursorEvents : Window
     {

@@ -9,7 +9,7 @@ using VRItoMelbetraAAOBridge.Settings;
 namespace VRItoMelbetraAAOBridge
 {
     /// <summary>
-    /// Interaction logic for importdisplayprofiles.xaml
+    /// Interaction logic for ImportDisplayProfiles.xaml
     /// </summary>
     public partial class ImportDisplayProfiles : Window
     {
