@@ -91,10 +91,10 @@ namespace VRItoMelbetraAAOBridge
 		{
 			if (currentProfile != null)
 			{
-				int valRef = Definitions.Instance.GetNumberOfProfileMappings(currentProfile.guid);
+				int mappings = Definitions.Instance.GetNumberOfProfileMappings(currentProfile.guid);
 				// Asks only when aircraft mappings still point to the profile; a profile with no
 				// mappings is deleted without a question.
-				if (valRef == 0 || MessageBox.Show("Profile <" + currentProfile.description + "> is assigned to aircraft.\nReally delete?", "VriBridge", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+				if (mappings == 0 || MessageBox.Show("Profile <" + currentProfile.description + "> is assigned to aircraft.\nReally delete?", "VriBridge", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
 				{
 					Definitions.Instance.DeleteProfile(currentProfile.guid);
 					profile.WriteXML();
@@ -152,12 +152,12 @@ namespace VRItoMelbetraAAOBridge
 					if (currentProfile.Pages != null)
 					{
 						List<Guid> delPages = new List<Guid>();
-						foreach (Guid valRef in currentProfile.Pages)
+						foreach (Guid pageGuid in currentProfile.Pages)
 						{
 							bool found = false;
 							foreach (DisplayProfile prof in profile.GetAllProfiles())
 							{
-								if (prof.guid.Equals(valRef))
+								if (prof.guid.Equals(pageGuid))
 								{
 									found = true;
 									break;
@@ -165,7 +165,7 @@ namespace VRItoMelbetraAAOBridge
 							}
 
 							if (found == false)
-								delPages.Add(valRef);
+								delPages.Add(pageGuid);
 						}
 						foreach (Guid delPage in delPages)
 						{

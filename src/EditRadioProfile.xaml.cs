@@ -96,9 +96,9 @@ namespace VRItoMelbetraAAOBridge
 		{
 			if (currentProfile != null)
 			{
-				int valRef = profile.GetNumberOfRadioMappings(currentProfile.guid);
+				int mappings = profile.GetNumberOfRadioMappings(currentProfile.guid);
 				// Asks only when aircraft mappings still point to the profile.
-				if (valRef == 0 || MessageBox.Show("Profile <" + currentProfile.description + "> is assigned to aircraft.\nReally delete?", "VriBridge", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+				if (mappings == 0 || MessageBox.Show("Profile <" + currentProfile.description + "> is assigned to aircraft.\nReally delete?", "VriBridge", MessageBoxButton.YesNo) == MessageBoxResult.Yes)
 				{
 					profile.DeleteRadio(currentProfile.guid);
 					profile.WriteXML();

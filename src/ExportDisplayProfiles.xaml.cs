@@ -21,20 +21,20 @@ namespace VRItoMelbetraAAOBridge
 		private void ExportDisplayProfiles_Loaded(object sender, RoutedEventArgs e)
 		{
 			List<CheckableItem> exportItems = new List<CheckableItem>();
-			foreach (DisplayProfile valRef in profile.GetAllProfiles())
+			foreach (DisplayProfile dp in profile.GetAllProfiles())
 			{
-				CheckableItem val = new CheckableItem();
-				val.Value = valRef.description;
-				val.Tag = valRef;
-				exportItems.Add(val);
+				CheckableItem item = new CheckableItem();
+				item.Value = dp.description;
+				item.Tag = dp;
+				exportItems.Add(item);
 			}
 			// Radio profiles sit in the same list; the Tag type tells them apart when exporting.
-			foreach (RadioProfile valRef in profile.GetAllRadios())
+			foreach (RadioProfile rp in profile.GetAllRadios())
 			{
-				CheckableItem val = new CheckableItem();
-				val.Value = valRef.description;
-				val.Tag = valRef;
-				exportItems.Add(val);
+				CheckableItem item = new CheckableItem();
+				item.Value = rp.description;
+				item.Tag = rp;
+				exportItems.Add(item);
 			}
 			tvItems.ItemsSource = exportItems;
 		}
@@ -70,16 +70,15 @@ namespace VRItoMelbetraAAOBridge
 			// The save dialog opens when at least one profile of either kind is checked.
 			if (output.displayProfiles.Count > 0 || output.radioProfiles.Count > 0)
 			{
-				SaveFileDialog val = new SaveFileDialog();
-				val.FileName = "AAO_VRI_Bridge_DisplayProfiles.xml";
-				val.DefaultExt = ".xml";
-				val.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-				val.Filter = "AAO XML File (.xml)|*.xml";
-				bool? valBool = val.ShowDialog();
-				if (valBool.GetValueOrDefault() == true && valBool.HasValue == true)
+				SaveFileDialog dlg = new SaveFileDialog();
+				dlg.FileName = "AAO_VRI_Bridge_DisplayProfiles.xml";
+				dlg.DefaultExt = ".xml";
+				dlg.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+				dlg.Filter = "AAO XML File (.xml)|*.xml";
+				if (dlg.ShowDialog() == true)
 				{
 					XmlSerializer serializer = new XmlSerializer(typeof(DisplayProfileDatabase));
-					using (StreamWriter writer = new StreamWriter(val.FileName))
+					using (StreamWriter writer = new StreamWriter(dlg.FileName))
 					{
 						// The whole database object is written; unchecked lists stay empty, not
 						// null.

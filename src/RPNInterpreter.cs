@@ -224,7 +224,7 @@ namespace VRItoMelbetraAAOBridge
             }
            else if (op == "lg")
             {
-                LnStack();
+                Log10Stack();
             }
             else if (op == "sin")
             {
@@ -557,10 +557,10 @@ namespace VRItoMelbetraAAOBridge
             dblStack.Push(Math.Sin(ang));
         }
 
-        private void LnStack()
+        private void Log10Stack()
         {
             double a = dblStack.Pop();
-            // Reached by "lg", giving the base-10 logarithm; "ln" goes to LogNatStack.
+            // "lg" gives the base-10 logarithm; "ln" goes to LogNatStack.
             dblStack.Push(Math.Log10(a));
         }
         private void RangeStack()

@@ -3,7 +3,7 @@ namespace VRItoMelbetraAAOBridge.Helpers {
     using System.Windows;
 
     public partial class AddDevice : Window {
-        public delegate void DeviceAdded(Device _args);
+        public delegate void DeviceAdded(Device device);
 
         public event DeviceAdded OnDeviceAdded;
 
@@ -52,13 +52,13 @@ namespace VRItoMelbetraAAOBridge.Helpers {
         /// left alone.
         /// </summary>
         private void tbChannel_MouseWheel(object sender, System.Windows.Input.MouseWheelEventArgs e) {
-            if (!int.TryParse(this.tbChannel.Text, out int num))
+            if (!int.TryParse(this.tbChannel.Text, out int channel))
                 return;
             if (e.Delta > 0)
-                ++num;
-            else if (num > 1)
-                --num;
-            this.tbChannel.Text = num.ToString();
+                ++channel;
+            else if (channel > 1)
+                --channel;
+            this.tbChannel.Text = channel.ToString();
         }
     }
 }

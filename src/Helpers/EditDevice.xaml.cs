@@ -6,7 +6,7 @@ using System.Windows.Input;
 
 namespace VRItoMelbetraAAOBridge.Helpers {
     public partial class EditDevice : Window {
-        public delegate void CommandSend(string _args);
+        public delegate void CommandSend(string command);
         public event CommandSend OnSendCommand;
 
         private Device toEdit;
@@ -34,7 +34,7 @@ namespace VRItoMelbetraAAOBridge.Helpers {
             // match it.
             cbDeviceType.SelectedIndex = (int)toEdit.devtype;
             cbAutoConnect.IsChecked = toEdit.AutoConnect;
-            tbChannel.Text = toEdit.Channel.ToString() ?? "";
+            tbChannel.Text = toEdit.Channel.ToString();
             tbLabel.Text = toEdit.DeviceName;
         }
 
@@ -67,13 +67,13 @@ namespace VRItoMelbetraAAOBridge.Helpers {
         /// box that holds no integer is left as it is.
         /// </summary>
         private void tbChannel_MouseWheel(object sender, MouseWheelEventArgs e) {
-            if (!int.TryParse(tbChannel.Text, out int tmp)) return;
+            if (!int.TryParse(tbChannel.Text, out int channel)) return;
             if (e.Delta > 0) {
-                tmp++;
+                channel++;
             } else {
-                if (tmp > 1) tmp--;
+                if (channel > 1) channel--;
             }
-            tbChannel.Text = tmp.ToString() ?? "";
+            tbChannel.Text = channel.ToString();
         }
 
         private void bSendCmd_Click(object sender, RoutedEventArgs e) {
