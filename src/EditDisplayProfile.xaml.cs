@@ -1,14 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
-using System.IO;
-using System.Net;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
-using Newtonsoft.Json;
-using VRItoMelbetraAAOBridge;
-using VRItoMelbetraAAOBridge.JSON;
 using VRItoMelbetraAAOBridge.Settings;
 
 namespace VRItoMelbetraAAOBridge
@@ -119,8 +113,7 @@ namespace VRItoMelbetraAAOBridge
 			// The preview is still evaluated when Live is off, using the last values received.
 			try
 			{
-				string valMainTp = evaluator.EvalDisplayString(tbDispTL.Text);
-				tbMainDispTp.Text = valMainTp;
+				tbMainDispTp.Text = evaluator.EvalDisplayString(tbDispTL.Text);
 			}
 			catch
 			{
@@ -128,8 +121,7 @@ namespace VRItoMelbetraAAOBridge
 
 			try
 			{
-				string valMainBt = evaluator.EvalDisplayString(tbDispBL.Text);
-				tbMainDispBt.Text = valMainBt;
+				tbMainDispBt.Text = evaluator.EvalDisplayString(tbDispBL.Text);
 			}
 			catch
 			{

@@ -570,7 +570,7 @@ namespace VRItoMelbetraAAOBridge
             double c = dblStack.Pop();
             // The stack order is value, upper, lower. "5 10 0 rng" tests 0 < 5 < 10 and gives 1,
             // and both bounds are exclusive.
-            dblStack.Push((double)(Convert.ToInt32(a < c && c < b)));
+            dblStack.Push(Convert.ToInt32(a < c && c < b));
         }
         private void ShiftRightStack()
         {
@@ -578,13 +578,13 @@ namespace VRItoMelbetraAAOBridge
             // 8. C# uses only the low 6 bits of a long shift count.
             long a = Convert.ToInt64(dblStack.Pop());
             int b = Convert.ToInt32(dblStack.Pop());
-            dblStack.Push((double)(a >> b));
+            dblStack.Push(a >> b);
         }
         private void ShiftLeftStack()
         {
             long a = Convert.ToInt64(dblStack.Pop());
             int b = Convert.ToInt32(dblStack.Pop());
-            dblStack.Push((double)(a << b));
+            dblStack.Push(a << b);
         }
         private void BitAndStack()
         {
@@ -592,24 +592,24 @@ namespace VRItoMelbetraAAOBridge
             // throws outside the long range.
             long a = Convert.ToInt64(dblStack.Pop());
             long b = Convert.ToInt64(dblStack.Pop());
-            dblStack.Push((double)(a & b));
+            dblStack.Push(a & b);
         }
         private void BitOrStack()
         {
             long a = Convert.ToInt64(dblStack.Pop());
             long b = Convert.ToInt64(dblStack.Pop());
-            dblStack.Push((double)(a | b));
+            dblStack.Push(a | b);
         }
         private void BitXOrStack()
         {
             long a = Convert.ToInt64(dblStack.Pop());
             long b = Convert.ToInt64(dblStack.Pop());
-            dblStack.Push((double)(a ^ b));
+            dblStack.Push(a ^ b);
         }
         private void BitNotStack()
         {
             long a = Convert.ToInt64(dblStack.Pop());
-            dblStack.Push((double)(~ a));
+            dblStack.Push(~ a);
         }
         private void IncStack()
         {
@@ -631,37 +631,37 @@ namespace VRItoMelbetraAAOBridge
         {
             double target = dblStack.Pop();
             double test = dblStack.Pop();
-            dblStack.Push((double)Convert.ToInt32(target == test));
+            dblStack.Push(Convert.ToInt32(target == test));
         }
         private void NotEqualStack()
         {
             double target = dblStack.Pop();
             double test = dblStack.Pop();
-            dblStack.Push((double)Convert.ToInt32(target != test));
+            dblStack.Push(Convert.ToInt32(target != test));
         }
         private void GTEqualStack()
         {
             double target = dblStack.Pop();
             double test = dblStack.Pop();
-            dblStack.Push((double)(Convert.ToInt32(test >= target)));
+            dblStack.Push(Convert.ToInt32(test >= target));
         }
         private void LTEqualStack()
         {
             double target = dblStack.Pop();
             double test = dblStack.Pop();
-            dblStack.Push((double)(Convert.ToInt32(test <= target)));
+            dblStack.Push(Convert.ToInt32(test <= target));
         }
         private void GreaterStack()
         {
             double target = dblStack.Pop();
             double test = dblStack.Pop();
-            dblStack.Push((double)(Convert.ToInt32(test > target)));
+            dblStack.Push(Convert.ToInt32(test > target));
         }
         private void LesserStack()
         {
             double target = dblStack.Pop();
             double test = dblStack.Pop();
-            dblStack.Push((double)(Convert.ToInt32(test < target)));
+            dblStack.Push(Convert.ToInt32(test < target));
         }
         private void NegateStack()
         {
@@ -679,8 +679,7 @@ namespace VRItoMelbetraAAOBridge
         private void LoadRegister(string regName)
         {
             int reg = int.Parse(regName.Substring(1));
-            double a = registers[reg];
-            dblStack.Push(a);
+            dblStack.Push(registers[reg]);
         }
 
         private void VarAssign(string varName)
@@ -748,7 +747,7 @@ namespace VRItoMelbetraAAOBridge
             int a = Convert.ToInt32(dblStack.Pop());
             int b = Convert.ToInt32(dblStack.Pop());
             if (a != 0)
-                dblStack.Push(Convert.ToDouble( b / a));
+                dblStack.Push(b / a);
             else
                 dblStack.Push(0);
         }
@@ -829,8 +828,7 @@ namespace VRItoMelbetraAAOBridge
 
         private void DuplicateStack()
         {
-            double a = dblStack.Peek();
-            dblStack.Push(a);
+            dblStack.Push(dblStack.Peek());
         }
 
         private void AndStack()

@@ -128,7 +128,6 @@ namespace VRItoMelbetraAAOBridge.Settings {
                 foreach (var dam in parameters.profileMappings) {
                     if (dam.AircraftTitle != null && dam.AircraftTitle.Equals(title)) {
                         foreach (var dp in parameters.displayProfiles) {
-                            Guid pg =  dp.guid;
                             if (dp.guid.Equals(dam.profileGuid)) {
                                 return dp;
                             }
@@ -146,7 +145,6 @@ namespace VRItoMelbetraAAOBridge.Settings {
                 foreach (var dam in parameters.radioMappings) {
                     if (dam.AircraftTitle != null && dam.AircraftTitle.Equals(title)) {
                         foreach (var dp in parameters.radioProfiles) {
-                            Guid pg = dp.guid;
                             if (dp.guid.Equals(dam.profileGuid)) {
                                 return dp;
                             }
